@@ -109,7 +109,7 @@ public class CustomInfo
 				return;
 			}
 
-			var hashCode = CommonBaseItem.CalculateIdHashCode(type, id);
+			var hashCode = BaseItem.CalculateIdHashCode(type, id);
 			var newItem = new DataItem(hashCode);
 			
 			if(newItem.FindItem(_assetsManager) == null)

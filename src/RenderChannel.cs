@@ -34,6 +34,11 @@ public abstract class RenderChannel : IRenderChannel
 		
 	}
 
+	protected enum PassBump
+	{
+		PassBase
+	}
+
 	
 
 	List<PropertyChannel> properties;

@@ -1,0 +1,8 @@
+using CommonBaseItem;
+
+public interface ICustomItem
+{
+	int GetId();
+	CustomizationItemTypes GetCustomType();
+	string GetIconUIName();
+}

@@ -1,0 +1,5 @@
+public interface IWrestlerBuilder
+{
+	void Build(CustomInfo info);
+	void Destroy();
+}

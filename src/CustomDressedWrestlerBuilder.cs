@@ -172,6 +172,9 @@ public class CustomDressedWrestlerBuilder : CustomWrestlerBuilder {
 
                 var property = new RenderTextureCombiner.MulTexProperty() {
                     name = it.name,
+                    saveOriginalSize = it.saveOriginalSize,
+                    dx = it.dx,
+                    dy = it.dy,
                     tex = tex,
                     bump = bump
                 };

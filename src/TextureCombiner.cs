@@ -22,7 +22,10 @@ public class TextureCombiner
 		{
 			name = p.name,
 			tex = p.tex,
-			bump = p.bump
+			bump = p.bump,
+			saveOriginalSize = p.saveOriginalSize,
+			dx = p.dx,
+			dy = p.dy
 		}).ToList();
 
 		_material.SetTexture("_MainTex", new RenderChannelDiffuse(false, _material.GetTexture("_MainTex"), channels).Render());

@@ -4,7 +4,8 @@ using UnityEngine;
 public class TextureItem : BaseItem {
 	
     /// <summary>
-    /// Flag for texture items; none of the shown builders use it, nor dx and dy.
+    /// Places the overlay at its native size, dx and dy pixels from the top left of the body
+    /// part's texture, instead of stretching it over the whole texture.
     /// </summary>
     public bool saveOriginalSize = false;
     public string diftexture;

@@ -44,8 +44,8 @@ public class RandomDressedWrestlerBuilder {
 	}
     
     public CustomInfo Build() {
-		// Stature is never randomised here, so the CustomInfo default is used.
 		CreateBodyType();
+		CreateStature();
 		CreateHead();
         CreateItems();
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using CommonBaseItem;
 using Xunit;
 
@@ -39,5 +40,12 @@ public class CatalogueTests
 		Assert.Equal(BaseItem.ItemSubTypes.PantsLong, info.PantsType);
 		info.SetItemId(CustomizationItemTypes.Glass, 1);
 		Assert.Equal(BaseItem.ItemSubTypes.HeadMask, info.HeadDressType);
+	}
+
+	[Fact]
+	public void RandomWrestlerVariesTheStature()
+	{
+		var statures = Enumerable.Range(0, 20).Select(i => new RandomDressedWrestlerBuilder(_assets).Build().StatureType);
+		Assert.True(statures.Distinct().Count() > 1);
 	}
 }

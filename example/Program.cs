@@ -20,7 +20,7 @@ while ((line = Console.ReadLine()) != null)
 			continue;
 		}
 	}
-	catch (FormatException e)
+	catch (Exception e) when (e is FormatException || e is ArgumentException)
 	{
 		Console.WriteLine(line + ": " + e.Message);
 		continue;

@@ -11,7 +11,7 @@ namespace UnityEngine
 {
 	public static class Host
 	{
-		public const float FrameSeconds = 1f / 64;
+		const float FrameSeconds = 1f / 64;
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<KeyValuePair<MonoBehaviour, IEnumerator>> _coroutines = new List<KeyValuePair<MonoBehaviour, IEnumerator>>();
 		static readonly Dictionary<IEnumerator, float> _resumeAt = new Dictionary<IEnumerator, float>();

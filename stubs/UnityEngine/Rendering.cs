@@ -30,11 +30,7 @@ namespace UnityEngine
 			set { sharedMaterials = value; }
 		}
 
-		public Material material
-		{
-			get { return materials.FirstOrDefault(); }
-			set { _materials = new[] { value }; _ownCopies = true; }
-		}
+		public Material material { get { return materials.FirstOrDefault(); } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -83,7 +79,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, Texture> _textures = new Dictionary<string, Texture>();
 		readonly Dictionary<string, Color> _colors = new Dictionary<string, Color>();
-		readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
 		public Shader shader;
 
 		public Material(Shader shader) { this.shader = shader; }
@@ -94,7 +89,6 @@ namespace UnityEngine
 			shader = source.shader;
 			_textures = new Dictionary<string, Texture>(source._textures);
 			_colors = new Dictionary<string, Color>(source._colors);
-			_floats = new Dictionary<string, float>(source._floats);
 		}
 
 		public void SetTexture(string name, Texture value) { _textures[name] = value; }
@@ -102,8 +96,8 @@ namespace UnityEngine
 		public void SetColor(string name, Color value) { _colors[name] = value; }
 		public bool HasColor(string name) { return _colors.ContainsKey(name); }
 		public Color GetColor(string name) { Color c; return _colors.TryGetValue(name, out c) ? c : default(Color); }
-		public void SetFloat(string name, float value) { _floats[name] = value; }
-		public float GetFloat(string name) { float f; return _floats.TryGetValue(name, out f) ? f : 0f; }
+		// Nothing is drawn, so float inputs are not kept.
+		public void SetFloat(string name, float value) { }
 
 		internal string TextureNames() { return string.Join(", ", _textures.Select(p => p.Key + "=" + p.Value?.name)); }
 	}

@@ -13,8 +13,7 @@ namespace UnityEngine
 	{
 		const float FrameSeconds = 1f / 64;
 		internal static readonly List<GameObject> objects = new List<GameObject>();
-		static readonly List<KeyValuePair<MonoBehaviour, IEnumerator>> _coroutines = new List<KeyValuePair<MonoBehaviour, IEnumerator>>();
-		static readonly Dictionary<IEnumerator, float> _resumeAt = new Dictionary<IEnumerator, float>();
+		static readonly List<Routine> _routines = new List<Routine>();
 		internal static KeyCode keyUp;
 		internal static string clicked;
 
@@ -23,8 +22,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			objects.Clear();
-			_coroutines.Clear();
-			_resumeAt.Clear();
+			_routines.Clear();
 			Time.time = 0f;
 			Time.timeScale = 1f;
 			SceneManagement.SceneManager.requested = null;
@@ -41,12 +39,9 @@ namespace UnityEngine
 				Call(script, "Start");
 			}
 			scripts.ForEach(s => Call(s, "Update"));
-			foreach (var pair in _coroutines.ToList())
+			foreach (var routine in _routines.Where(r => !r.owner.destroyed && Time.time >= r.resumeAt).ToList())
 			{
-				if (!pair.Key.destroyed && Time.time >= _resumeAt[pair.Value])
-				{
-					Step(pair.Key, pair.Value);
-				}
+				Step(routine);
 			}
 			scripts.ForEach(s => Call(s, "OnGUI"));
 			keyUp = KeyCode.None;
@@ -75,18 +70,27 @@ namespace UnityEngine
 
 		internal static void StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			_coroutines.Add(new KeyValuePair<MonoBehaviour, IEnumerator>(owner, routine));
-			Step(owner, routine);
+			var running = new Routine { owner = owner, body = routine };
+			_routines.Add(running);
+			Step(running);
 		}
 
-		static void Step(MonoBehaviour owner, IEnumerator routine)
+		// A coroutine of a script, and the game time at which it goes on.
+		sealed class Routine
+		{
+			internal MonoBehaviour owner;
+			internal IEnumerator body;
+			internal float resumeAt;
+		}
+
+		static void Step(Routine routine)
 		{
 			try
 			{
-				if (routine.MoveNext())
+				if (routine.body.MoveNext())
 				{
-					var wait = routine.Current as WaitForSeconds;
-					_resumeAt[routine] = Time.time + (wait == null ? FrameSeconds : wait.seconds);
+					var wait = routine.body.Current as WaitForSeconds;
+					routine.resumeAt = Time.time + (wait == null ? FrameSeconds : wait.seconds);
 					return;
 				}
 			}
@@ -94,7 +98,7 @@ namespace UnityEngine
 			{
 				Debug.LogException(e);
 			}
-			_coroutines.RemoveAll(pair => pair.Value == routine);
+			_routines.Remove(routine);
 		}
 
 		static void Call(MonoBehaviour script, string method)

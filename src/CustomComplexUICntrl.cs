@@ -130,11 +130,11 @@ public class CustomComplexUICntrl : CustomizationController
 	/// </summary>
 	GameObject CreateScrollView(out GameObject group)
 	{
-		var gameObject = GameObject.Instantiate<GameObject>(scrollViewPrefab);
-		group = gameObject.transform.Find("ScrollRect/VertGroup").gameObject;
+		var scrollView = GameObject.Instantiate<GameObject>(scrollViewPrefab);
+		group = scrollView.transform.Find("ScrollRect/VertGroup").gameObject;
 		ResetContentHeight(group);
 		
-		return gameObject;
+		return scrollView;
 	}
 
 	void CreatePanel(IEnumerable<CommonBaseItem.CustomizationItemTypes> types, Transform parent)
@@ -142,7 +142,7 @@ public class CustomComplexUICntrl : CustomizationController
 		try
 		{
 			GameObject scrollViewGroup;
-			var gameObject = CreateScrollView(out scrollViewGroup);
+			var scrollView = CreateScrollView(out scrollViewGroup);
 			
 			foreach(var type in types)
 			{
@@ -151,8 +151,8 @@ public class CustomComplexUICntrl : CustomizationController
 
 			// Sets the position before reparenting, and SetParent with worldPositionStays false
 			// keeps these values as local ones.
-			gameObject.transform.position = new Vector3(15f, 5f, 0f);
-			gameObject.transform.SetParent(parent.transform, false);
+			scrollView.transform.position = new Vector3(15f, 5f, 0f);
+			scrollView.transform.SetParent(parent.transform, false);
 		}
 		catch(Exception e)
 		{

@@ -37,10 +37,10 @@ public class BaseItem : ScriptableObject, ICustomItem
 
 	public int IdHashCode
 	{
-		get { return CulculateIdHashCode(); }
+		get { return CalculateIdHashCode(); }
 	}
 
-	protected virtual int CulculateIdHashCode()
+	protected virtual int CalculateIdHashCode()
 	{
 		return CalculateIdHashCode(itemType, id);
 	}

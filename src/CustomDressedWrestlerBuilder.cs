@@ -283,7 +283,7 @@ public class CustomDressedWrestlerBuilder : CustomWrestlerBuilder {
                 {
                     // Mask and head items attach to the whole head object rather than a named
                     // child.
-                    ret.Add( _casheHead.gameObject );
+                    ret.Add( _cacheHead.gameObject );
                     return ret;
                 }
                 else if (type == CustomizationItemTypes.TatooHead 
@@ -291,7 +291,7 @@ public class CustomDressedWrestlerBuilder : CustomWrestlerBuilder {
                     || type == CustomizationItemTypes.Beard
                     || type == CustomizationItemTypes.Haircut)
                 {
-                    SkinnedMeshRenderer[] items = _casheHead.transform.GetComponentsInChildren<SkinnedMeshRenderer>();
+                    SkinnedMeshRenderer[] items = _cacheHead.transform.GetComponentsInChildren<SkinnedMeshRenderer>();
                     foreach(var item in items) {
                         // Face tattoos, beards and haircuts use only the first renderer whose name
                         // contains ch_head.
@@ -306,7 +306,7 @@ public class CustomDressedWrestlerBuilder : CustomWrestlerBuilder {
 			}
 			
 			foreach (var name in rootBodyParts) {
-				Transform rootBodyPart = MeshUtil.FindChildByName(name, _casheBody.transform);
+				Transform rootBodyPart = MeshUtil.FindChildByName(name, _cacheBody.transform);
 				if (null != rootBodyPart) {
 					ret.Add(rootBodyPart.gameObject);
 				}

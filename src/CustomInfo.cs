@@ -10,7 +10,7 @@ public class CustomInfo
 	/// </summary>
 	public class DataItem
 	{
-		public int HachCode
+		public int HashCode
 		{
 			get { return _hashCode; }
 			set 
@@ -22,11 +22,11 @@ public class CustomInfo
 		
 		public Color32 HilightColor;
 		int _hashCode;
-		ICustomItem _cashItem;
+		ICustomItem _cacheItem;
 
 		void ResetCache()
 		{
-			_cashItem = null;
+			_cacheItem = null;
 		}
 
 		public DataItem(int hashCode) : this()
@@ -48,12 +48,12 @@ public class CustomInfo
 		{
 			// A null lookup result is not cached, so a missing item is searched for again on every
 			// call.
-			if (_cashItem == null)
+			if (_cacheItem == null)
 			{
-				_cashItem = mgr.FindItem(_hashCode);
+				_cacheItem = mgr.FindItem(_hashCode);
 			}
 
-			return _cashItem;
+			return _cacheItem;
 		}
 
 	}

@@ -20,8 +20,8 @@ public class CustomWrestlerBuilder : WrestlerBuilder {
 
 	protected AssetsManager _assetsManager;
 	#region cache
-	protected Transform _casheHead;
-	protected Transform _casheBody;
+	protected Transform _cacheHead;
+	protected Transform _cacheBody;
     protected Transform _root;
     protected CustomInfo _info;
 	#endregion
@@ -70,8 +70,8 @@ public class CustomWrestlerBuilder : WrestlerBuilder {
 
             // If the head was not found this throws after the error log, and the whole build stops
             // in the catch below.
-            _casheHead = CombineMesh(headItem.Widget3D, false, headItem).transform;
-			_casheHead.parent = _root;
+            _cacheHead = CombineMesh(headItem.Widget3D, false, headItem).transform;
+			_cacheHead.parent = _root;
 
             //body build
             CustomizationItem bodyItem = _assetsManager.FindBody(headItem.raceType, _info.BodyType);
@@ -81,14 +81,14 @@ public class CustomWrestlerBuilder : WrestlerBuilder {
                 return;
             }
 
-            _casheBody = CombineMesh(bodyItem.Widget3D, false, bodyItem).transform;
-			_casheBody.parent = _root;
+            _cacheBody = CombineMesh(bodyItem.Widget3D, false, bodyItem).transform;
+			_cacheBody.parent = _root;
 
             // set a character scale size
 			float r = _dictStatureRatios[_info.StatureType];
 			// Runs only when a body was built; a missing body returns earlier and keeps the
 			// previous scale.
-			ChangeCharactereHeight(r);
+			ChangeCharacterHeight(r);
 		}
 		catch (System.Exception e) {
 			Debug.LogException(e);

@@ -8,7 +8,7 @@ public class CustomizationItem : BaseItem {
 		None   = 0,
 		/// <summary>
 		/// Values are bit flags so body and race bits never overlap; the hash in
-		/// CulculateIdHashCode relies on that.
+		/// CalculateIdHashCode relies on that.
 		/// </summary>
 		Normal = 1 << 1,
 		Fat    = 1 << 2,
@@ -34,10 +34,10 @@ public class CustomizationItem : BaseItem {
 	public bool noHideBody;
     public float[] blendShapeWeight;
 
-    protected override int CulculateIdHashCode() {
+    protected override int CalculateIdHashCode() {
         // Adds the body and race flags scaled by 10000, e.g. Fat(4)+Asian(64)=68 adds 680000, so
         // the same base id differs per variant.
-        return base.CulculateIdHashCode()
+        return base.CalculateIdHashCode()
             + 10000 * ( (int)bodyType + (int)raceType);
     }
 	

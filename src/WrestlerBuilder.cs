@@ -7,7 +7,7 @@ public abstract class WrestlerBuilder : IWrestlerBuilder {
 
     private IDictionary<string, Transform> _cacheBones = null;
 
-    #region unicname of bones
+    #region unique names of bones
 	private const string kRightUpLeg = "C_RightUpLeg";
 	private const string kLeftUpLeg = "C_LeftUpLeg";
 	private const string kRightArm = "C_RightArm";
@@ -140,14 +140,14 @@ public abstract class WrestlerBuilder : IWrestlerBuilder {
     
     #endregion
 
-	protected void ChangeCharactereHeight(float heightRatio) {
+	protected void ChangeCharacterHeight(float heightRatio) {
         try {
 
             Transform rightUpLeg = FindBone(kRightUpLeg);
             Transform leftUpLeg = FindBone(kLeftUpLeg);
 
             Transform rightArm = FindBone(kRightArm);
-            Transform lefttArm = FindBone(kLeftArm);
+            Transform leftArm = FindBone(kLeftArm);
 
             //Scale new mesh platform to legs and adjust height part
             float currHeightRatio = rightUpLeg.localScale.y;
@@ -166,7 +166,7 @@ public abstract class WrestlerBuilder : IWrestlerBuilder {
             
             // scaling arms
             rightArm.localScale = new Vector3(heightRatio, 1, heightRatio);
-            lefttArm.localScale = new Vector3(heightRatio, 1, heightRatio);
+            leftArm.localScale = new Vector3(heightRatio, 1, heightRatio);
         }
         catch (System.Exception e) {
             Debug.LogException(e);

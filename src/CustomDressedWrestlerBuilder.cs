@@ -252,10 +252,7 @@ public class CustomDressedWrestlerBuilder : CustomWrestlerBuilder {
 					if (null != mat && mat.name.Contains("Zero_skin")) {
                         // Last throws when the source has no renderers; the exception is caught
                         // below and the clothing keeps its placeholder.
-                        var lastSkin = sourceSkinnedMeshes.Last();
-                        var newMat = lastSkin.material;
-
-                        srcList.Add(newMat);
+                        srcList.Add(sourceSkinnedMeshes.Last().material);
                         continue;
 					}
                     srcList.Add(mat);

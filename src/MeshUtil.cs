@@ -43,8 +43,7 @@ public class MeshUtil
 	{
 		// The true argument includes inactive children. The search also covers root itself, and
 		// the first match by exact name wins.
-		var array  = root.GetComponentsInChildren<Transform>(true); 
-		return FindItemByName(name, array);
+		return FindItemByName(name, root.GetComponentsInChildren<Transform>(true));
 	}
 	
 	public static Transform FindItemByName(string name, IEnumerable<Transform> collection)

@@ -62,8 +62,7 @@ public class RandomDressedWrestlerBuilder {
     }
 
 	private void CreateStature() {
-		CustomizationItem.StatureType statureType = MeshUtil.RandomEnumValue<CustomizationItem.StatureType>();
-		_info.StatureType = statureType;
+		_info.StatureType = MeshUtil.RandomEnumValue<CustomizationItem.StatureType>();
 	}
 
 	private void CreateHead() {
@@ -77,8 +76,7 @@ public class RandomDressedWrestlerBuilder {
             var it = items.OrderBy(x => MeshUtil._Random.Next()).FirstOrDefault();
             // FirstOrDefault gives null when no items exist, so GetId throws and the id becomes
             // -1.
-            var ret = it.GetId();
-            return ret;
+            return it.GetId();
         }
         catch (Exception e) {
             Debug.Log(type);

@@ -17,7 +17,7 @@ public abstract class RenderChannel : IRenderChannel
 		public float ratio;
 		public Texture2D texMask;
 		public Texture2D texSpecular;
-		public Color maskColor = new Color(1,1,1);
+		public Color maskColor = Color.white;
 		public float specularRatio;
 		public bool useBackgroundSpecular = true;
 		public bool saveOriginalSize = false;
@@ -105,7 +105,7 @@ public abstract class RenderChannel : IRenderChannel
 			if(!_nomipmap)
 			{
 
-				var rendTexture = (_currentTex as RenderTexture);
+				var rendTexture = _currentTex as RenderTexture;
 				if (null != rendTexture)
 				{
 					var tex = MeshUtil.GetRenderTexturePixels(rendTexture);
@@ -157,8 +157,8 @@ public abstract class RenderChannel : IRenderChannel
 	/// </summary>
 	protected void CalculateTexUv(Texture rt, Texture2D bt, out float uDiv, out float vDiv)
 	{
-		uDiv = (float)((double)rt.width/(double)bt.width);
-		vDiv = (float)((double)rt.height/(double)bt.height);
+		uDiv = (float)((double)rt.width/bt.width);
+		vDiv = (float)((double)rt.height/bt.height);
 	}
 
 }
